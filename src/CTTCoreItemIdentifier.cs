@@ -52,17 +52,17 @@ namespace TTTFSPluginServer
 
             string itemType = string.Empty;
 
-            // Matching is ordinal and case-sensitive, and the first matching tag wins when tags
-            // are configured with the same value.
-            if (string.Compare(tag, checkinOptions.IssueTag) == 0)
+            // Matching ignores case, as the comment parser does, and the first matching tag wins
+            // when tags are configured with the same value.
+            if (string.Compare(tag, checkinOptions.IssueTag, true) == 0)
             {
                 itemType = Resources.ItemTypeString_issue;
             }
-            else if (string.Compare(tag, checkinOptions.TestCaseTag) == 0)
+            else if (string.Compare(tag, checkinOptions.TestCaseTag, true) == 0)
             {
                 itemType = Resources.ItemTypeString_testcase;
             }
-            else if (string.Compare(tag, checkinOptions.RequirementTag) == 0)
+            else if (string.Compare(tag, checkinOptions.RequirementTag, true) == 0)
             {
                 itemType = Resources.ItemTypeString_requirement;
             }

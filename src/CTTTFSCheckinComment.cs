@@ -67,7 +67,10 @@ namespace TTTFSPluginServer
             // exception, which blocks or logs the check-in.
             if ( identifiers.Count < 1 )
             {
-                throw new CTTTFSCheckinException( Resources.ErrorMessage_ItemIdentifierRequired, Resources.ErrorMessage_ChangesetMissingIdentifiersForUserFormat );
+                // {1} is filled with the tags here and {0} stays for the user name, as CTTTFSCommentParser does.
+                string tags = string.Join( ", ", checkinOptions.IssueTag, checkinOptions.TestCaseTag, checkinOptions.RequirementTag );
+                string logMessageFormat = string.Format( Resources.ErrorMessage_ChangesetMissingIdentifiersForUserFormat, "{0}", tags );
+                throw new CTTTFSCheckinException( Resources.ErrorMessage_ItemIdentifierRequired, logMessageFormat );
             }
 
             this.CoreItemIdentifiers = identifiers;

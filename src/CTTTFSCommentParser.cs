@@ -113,7 +113,7 @@ namespace TTTFSPluginServer
         {
             // The {0} placeholder is re-inserted so the result stays a format string for the
             // username prefix applied later.
-            string logErrorMessageFormat = string.Format( Resources.ErrorMessage_InvalidIdentifierForUserFormat, identifierText, "{0}" );
+            string logErrorMessageFormat = string.Format( Resources.ErrorMessage_InvalidIdentifierForUserFormat, "{0}", identifierText );
             return logErrorMessageFormat;
         }
     }

@@ -148,7 +148,7 @@ namespace TTTFSPluginServer {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Cannot attach change set for user {0} to run {1}..
+        ///   Looks up a localized string similar to Cannot attach change set for user {0}..
         /// </summary>
         public static string ErrorMessage_CannotAttachChangeSetForUserFormat {
             get {
@@ -310,7 +310,7 @@ namespace TTTFSPluginServer {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to User {0} can not commit this change set because the changeset contain the following file extensions which require an attachment: {1}..
+        ///   Looks up a localized string similar to No file extensions provided in {0}..
         /// </summary>
         public static string ErrorMessage_NoExtensionsProvidedFormat {
             get {
