@@ -67,10 +67,11 @@ namespace TTTFSPluginServer.Example
         {
             var changeList = new List<Change>();
             var submittedItems = new List<string>();
-            foreach (var change in changes)
+            foreach (var text in changes)
             {
-                changeList.Add(ParseChange(change));
-                submittedItems.Add(changeList[changeList.Count - 1].Item.ServerItem);
+                var change = ParseChange(text);
+                changeList.Add(change);
+                submittedItems.Add(change.Item.ServerItem);
             }
 
             var notification = new CheckinNotification

@@ -20,7 +20,6 @@ namespace Microsoft.TeamFoundation.Framework.Server
 
     public enum SubscriberPriority
     {
-        Normal,
         High
     }
 
