@@ -14,6 +14,8 @@ namespace TTTFSPluginServer.Example
     /// </summary>
     public class CheckinHost
     {
+        private static readonly Dictionary<string, ChangeType> m_ChangeTypes = new Dictionary<string, ChangeType> { { "add", ChangeType.Add }, { "edit", ChangeType.Edit }, { "delete", ChangeType.Delete } };
+
         private readonly TeamFoundationVersionControlService m_VersionControl = new TeamFoundationVersionControlService();
         private readonly TeamFoundationRequestContext m_Context;
         private readonly ISubscriber m_Subscriber;
@@ -97,15 +99,15 @@ namespace TTTFSPluginServer.Example
         private static Change ParseChange(string change)
         {
             var separator = change.IndexOf(':');
-            var changeTypes = new Dictionary<string, ChangeType> { { "add", ChangeType.Add }, { "edit", ChangeType.Edit }, { "delete", ChangeType.Delete } };
-            if (separator < 0 || !changeTypes.ContainsKey(change.Substring(0, separator)))
+            ChangeType changeType;
+            if (separator < 0 || !m_ChangeTypes.TryGetValue(change.Substring(0, separator), out changeType))
             {
                 throw new ArgumentException("Not a change: " + change, "change");
             }
 
             var path = change.Substring(separator + 1);
             var item = new Item { ServerItem = path, ItemType = path.EndsWith("/") ? ItemType.Folder : ItemType.File };
-            return new Change { Item = item, ChangeTypeOld = changeTypes[change.Substring(0, separator)] };
+            return new Change { Item = item, ChangeTypeOld = changeType };
         }
 
         private EventNotificationStatus RaiseEvent(NotificationType notificationType, CheckinNotification notification, List<string> lines)

@@ -161,11 +161,7 @@ namespace ProviderCGI
             {
                 var line = string.Format("Attached to {0}: changeset {1}, author {2}, comment \"{3}\", files: {4}",
                                          item, attachment["cs"], attachment["attachmentAuthor"], attachment["attachmentMessage"], string.Join(", ", files));
-                lock (Attachments)
-                {
-                    Attachments.Add(line);
-                }
-
+                Attachments.Add(line);
                 Console.WriteLine(line);
             }
         }
