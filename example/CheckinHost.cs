@@ -14,7 +14,8 @@ namespace TTTFSPluginServer.Example
     /// </summary>
     public class CheckinHost
     {
-        private static readonly Dictionary<string, ChangeType> m_ChangeTypes = new Dictionary<string, ChangeType> { { "add", ChangeType.Add }, { "edit", ChangeType.Edit }, { "delete", ChangeType.Delete } };
+        // A new file's change carries add, edit and encoding together, as TFS reports it.
+        private static readonly Dictionary<string, ChangeType> m_ChangeTypes = new Dictionary<string, ChangeType> { { "add", ChangeType.Add | ChangeType.Edit | ChangeType.Encoding }, { "edit", ChangeType.Edit }, { "delete", ChangeType.Delete } };
 
         private readonly TeamFoundationVersionControlService m_VersionControl = new TeamFoundationVersionControlService();
         private readonly TeamFoundationRequestContext m_Context;

@@ -29,10 +29,11 @@ namespace TTTFSPluginServer
       var versionControlService = requestContext.GetService<TeamFoundationVersionControlService>();
       // The changeset number comes from the notification, so the query targets exactly the
       // check-in being processed.
-      var reader = versionControlService.QueryChangeset(requestContext, checkinEvent.ChangesetID, true, false, true);
-
-      var checkin = reader.Current<Changeset>();
-      return checkin;
+      using (var reader = versionControlService.QueryChangeset(requestContext, checkinEvent.ChangesetID, true, false, true))
+      {
+        var checkin = reader.Current<Changeset>();
+        return checkin;
+      }
     }
 
 

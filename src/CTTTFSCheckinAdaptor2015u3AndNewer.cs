@@ -28,10 +28,12 @@ namespace TTTFSPluginServer
         {
             TeamFoundationVersionControlService tfsVCService = requestContext.GetService<TeamFoundationVersionControlService>();
             // Queries by the notification's changeset id and reads only the first row; the reader
-            // is not disposed.
-            TeamFoundationDataReader reader = tfsVCService.QueryChangeset(requestContext, checkinEvent.ChangesetID, true, false, true);
-            Changeset changeset = reader.Current<Changeset>();
-            return changeset;
+            // is disposed once it is read.
+            using (TeamFoundationDataReader reader = tfsVCService.QueryChangeset(requestContext, checkinEvent.ChangesetID, true, false, true))
+            {
+                Changeset changeset = reader.Current<Changeset>();
+                return changeset;
+            }
         }
     }
 }

@@ -31,9 +31,8 @@ namespace TTTFSPluginServer
         public CTTTFSCommunicationException( string message, string logErrorMessageFormat, System.Diagnostics.EventLogEntryType logLevel, Exception innerException ) :
             base( message, logErrorMessageFormat, logLevel, innerException )
         {
-            // The level is forced to Error after the base constructor runs, so the logLevel
-            // argument has no effect.
-            this.LogLevel = System.Diagnostics.EventLogEntryType.Error;
+            // The level is the caller's logLevel.
+            this.LogLevel = logLevel;
         }
     }
 }

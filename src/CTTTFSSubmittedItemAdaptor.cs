@@ -46,11 +46,11 @@ namespace TTTFSPluginServer
         /// <returns>The TestTrack change type.</returns>
         public static TTExternalProviderChangeType GetTTChangeTypeForTFSChangeType(Microsoft.TeamFoundation.VersionControl.Server.ChangeType changeType)
         {
-            // Anything not an add, undelete or delete, including combined flag values, is reported
-            // as Modified.
+            // A change type combines flags (a new file is add, edit and encoding): one with the add,
+            // undelete or delete flag is matched by that flag, anything else is reported as Modified.
             TTExternalProviderChangeType result = TTExternalProviderChangeType.Modified;
 
-            switch ( changeType )
+            switch ( changeType & ( ChangeType.Add | ChangeType.Undelete | ChangeType.Delete ) )
             {
                 case Microsoft.TeamFoundation.VersionControl.Server.ChangeType.Add:
                 case Microsoft.TeamFoundation.VersionControl.Server.ChangeType.Undelete:

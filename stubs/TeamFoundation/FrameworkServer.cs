@@ -80,9 +80,9 @@ namespace Microsoft.TeamFoundation.Framework.Server
     }
 
     /// <summary>
-    /// Reads the rows of a query result.
+    /// Reads the rows of a query result; disposing it releases them.
     /// </summary>
-    public class TeamFoundationDataReader
+    public class TeamFoundationDataReader : IDisposable
     {
         private readonly IEnumerator m_Rows;
 
@@ -97,6 +97,11 @@ namespace Microsoft.TeamFoundation.Framework.Server
         public T Current<T>()
         {
             return m_Rows.MoveNext() ? (T)m_Rows.Current : default(T);
+        }
+
+        public void Dispose()
+        {
+            (m_Rows as IDisposable)?.Dispose();
         }
     }
 
