@@ -133,7 +133,7 @@ namespace TTTFSPluginServer
             {
                 // We should lastly log the unknown exception.  This will be an error for all unknown exceptions
                 // that we do not know about.
-                pluginLogger.LogUnknownException(exception, 9, EventLogEntryType.Error);
+                pluginLogger.LogUnknownException(exception, (int)CTTTFSErrorHandler.StatusCode.UnhandledException, EventLogEntryType.Error);
             }
 
             return eventStatus;
@@ -152,7 +152,7 @@ namespace TTTFSPluginServer
             catch (Exception exception)
             {
                 // Logged under event id 7, and processing goes on with no extensions.
-                logger.LogUnknownException(exception, 7, EventLogEntryType.Error);
+                logger.LogUnknownException(exception, (int)CTTTFSErrorHandler.StatusCode.FailedToInitializeSubmittedItemExtensions, EventLogEntryType.Error);
                 fileExtensions = new HashSet<string>();
             }
 
@@ -211,11 +211,11 @@ namespace TTTFSPluginServer
             {
                 // Configuration problems are logged under event id 6, other failures under event
                 // id 1; either way m_Config stays null.
-                logger.LogKnownException(configException, 6);
+                logger.LogKnownException(configException, (int)CTTTFSErrorHandler.StatusCode.ConfigurationError);
             }
             catch (Exception exception)
             {
-                logger.LogUnknownException(exception, 1, EventLogEntryType.Error);
+                logger.LogUnknownException(exception, (int)CTTTFSErrorHandler.StatusCode.UnknownException, EventLogEntryType.Error);
             }
         }
 

@@ -172,9 +172,7 @@ namespace TTTFSPluginServer
         {
             if ( this.HaveLogger() )
             {
-                // The literal codes passed to the logger, here 1, match the StatusCode values of
-                // the same name.
-                this.Logger.LogUnknownException( genericException, 1, System.Diagnostics.EventLogEntryType.Error );
+                this.Logger.LogUnknownException( genericException, (int)StatusCode.UnknownException, System.Diagnostics.EventLogEntryType.Error );
             }
 
             if( genericException != null )
@@ -198,7 +196,7 @@ namespace TTTFSPluginServer
 
             if ( this.HaveLogger() )
             {
-                this.Logger.LogKnownException( checkinException, m_Username, 4 );
+                this.Logger.LogKnownException( checkinException, m_Username, (int)StatusCode.CheckinException );
             }
         }
 
@@ -236,9 +234,8 @@ namespace TTTFSPluginServer
             {
                 this.m_Status.Update( StatusCode.CGIError, response.UserErrorMessage );
                 logMessage = response.CreateLogMessage( m_Username );
-                // 3 is StatusCode.CGIError. Rejections by the CGI are logged as Warning because
-                // the server answered.
-                errorCode = 3;
+                // Rejections by the CGI are logged as Warning because the server answered.
+                errorCode = (int)StatusCode.CGIError;
                 logLevel = System.Diagnostics.EventLogEntryType.Warning;
             }
             else if ( response == null )
@@ -247,7 +244,7 @@ namespace TTTFSPluginServer
 
                 this.m_Status.Update( StatusCode.CGIError, Resources.ErrorMessage_CouldNotParseCGIResponse );
                 logMessage = string.Format( Resources.ErrorMessage_CouldNotParseCGIResponseForUserFormat, m_Username );
-                errorCode = 3;
+                errorCode = (int)StatusCode.CGIError;
                 logLevel = System.Diagnostics.EventLogEntryType.Error;
             }
 
@@ -274,7 +271,7 @@ namespace TTTFSPluginServer
             this.m_Status.Update( status, userMessage );
             if ( this.HaveLogger() )
             {
-                this.Logger.LogKnownException( communicationException, m_Username, 2 );
+                this.Logger.LogKnownException( communicationException, m_Username, (int)StatusCode.CommunicationException );
             }
         }
 
