@@ -100,8 +100,7 @@ namespace TTTFSPluginServer
                 // inspected.
                 if (IsRelevantNotification(notificationType, notificationEventArgs))
                 {
-                    var notificationTypeToCast = notificationEventArgs as CheckinNotification;
-                    var checkinNotification = adaptorFactory.BuildNotificationAdaptor(notificationTypeToCast);
+                    var checkinNotification = adaptorFactory.BuildNotificationAdaptor(notificationEventArgs as CheckinNotification);
                     // Extensions are gathered before the configuration check so the error handler
                     // has them even when loading failed.
                     var fileExtensions = GetFileExtensionsForSubmittedItems(checkinNotification.SubmittedItems, pluginLogger);

@@ -284,13 +284,13 @@ namespace TTTFSPluginServer
         {
             // True when the error may be tolerated: errors are allowed, there is no error, or no
             // changed file needs an attachment. If none of these hold, the check-in is denied.
-            bool preventDueToCheckinError = ( this.AllowCheckinIfErrors() ||
+            bool allowDespiteCheckinError = ( this.AllowCheckinIfErrors() ||
                                               !this.m_Status.HasError ||
                                               !this.DoesCheckinContainRequiredAttachmentFileExtensions() );
             // Blocking statuses override tolerance. For example, AllowCheckinIfErrors=true with
             // CouldNotReachCGI still denies the check-in.
-            bool preventDueToStatusError = ( !preventDueToCheckinError || this.m_Status.HasErrorAlwaysPreventingCheckin );
-            return preventDueToStatusError;
+            bool preventCheckin = ( !allowDespiteCheckinError || this.m_Status.HasErrorAlwaysPreventingCheckin );
+            return preventCheckin;
         }
 
         private bool DoesCheckinContainRequiredAttachmentFileExtensions()
