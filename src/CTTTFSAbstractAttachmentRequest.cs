@@ -87,7 +87,6 @@ namespace TTTFSPluginServer
             // Headers must be set before the request stream is opened, since they cannot change
             // afterwards.
             SetupHeaders();
-            // The stream passed here is not used; AddCheckinJson opens the request stream itself.
             AddCheckinJson(m_Request.GetRequestStream());
         }
 
@@ -101,7 +100,7 @@ namespace TTTFSPluginServer
         {
             var json = CreateJson();
 
-            using (var requestStream = new StreamWriter(m_Request.GetRequestStream()))
+            using (var requestStream = new StreamWriter(jsonStream))
             {
                 requestStream.Write(json);
                 requestStream.Flush();
