@@ -31,8 +31,6 @@ namespace TTTFSPluginServer
         public CTTTFSCommunicationException( string message, string logErrorMessageFormat, System.Diagnostics.EventLogEntryType logLevel, Exception innerException ) :
             base( message, logErrorMessageFormat, logLevel, innerException )
         {
-            // The level is the caller's logLevel.
-            this.LogLevel = logLevel;
         }
     }
 }
