@@ -31,8 +31,8 @@ namespace TTTFSPluginServer
       // check-in being processed.
       using (var reader = versionControlService.QueryChangeset(requestContext, checkinEvent.ChangesetID, true, false, true))
       {
-        var checkin = reader.Current<Changeset>();
-        return checkin;
+        var changeset = reader.Current<Changeset>();
+        return changeset;
       }
     }
 

@@ -79,12 +79,12 @@ namespace TTTFSPluginServer.Configuration
         private bool IsCGIURLValid(string cgiURL)
         {
             var isValid = !string.IsNullOrEmpty(cgiURL);
-            Uri castURL = null;
+            Uri parsedURL = null;
             // Relative paths fail here, so the URL must carry a scheme such as http.
-            var canBeCast = Uri.TryCreate(cgiURL, UriKind.Absolute, out castURL);
+            var canBeParsed = Uri.TryCreate(cgiURL, UriKind.Absolute, out parsedURL);
 
             // With an empty string TryCreate already fails; both checks have to pass.
-            isValid = isValid ? canBeCast : false;
+            isValid = isValid ? canBeParsed : false;
 
             return isValid;
         }
