@@ -62,14 +62,6 @@ namespace TTTFSPluginServer
                     break;
 
                 case ChangeType.None:
-                case ChangeType.Edit:
-                case ChangeType.Encoding:
-                case ChangeType.Rename:
-                case ChangeType.Branch:
-                case ChangeType.Merge:
-                case ChangeType.Lock:
-                case ChangeType.Rollback:
-                case ChangeType.SourceRename:
                 default:
                     ; // do nothing
                     break;

@@ -55,14 +55,8 @@ namespace Microsoft.TeamFoundation.VersionControl.Server
         Add = 1,
         Edit = 2,
         Encoding = 4,
-        Rename = 8,
         Delete = 16,
-        Undelete = 32,
-        Branch = 64,
-        Merge = 128,
-        Lock = 256,
-        Rollback = 512,
-        SourceRename = 1024
+        Undelete = 32
     }
 
     /// <summary>
